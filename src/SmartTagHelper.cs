@@ -99,7 +99,7 @@ namespace LandeFen
 		}
 
 		internal static void ExecuteReportOrDocument(SmartTagTerms smartTagTerms, string aliasName, 
-													 EnumPresentAs presentAs, bool toHistory)
+													 EnumPresentAs presentAs, bool toHistory = false)
 		{
 			Project				pj;
 			ObjectInfos			objects;
