@@ -69,6 +69,8 @@ namespace LandeFen
 				return;
 			}
 			_smartTagTerms = smartTagTerms;
+			// Initialize the SelectedItems
+			_selectedItems = new SmartTagTerms();
 			// The caption uses only the first term's alias name and type.
 			_aliasName = _smartTagTerms.Item(0).aliasName;
 			if (_smartTagTerms.Item(0).type == EnumSmartTagType.SMART_TAG_REPORT)
@@ -83,9 +85,6 @@ namespace LandeFen
 			{
 				return;
 			}
-
-			// Initialize the SelectedItems
-			_selectedItems = new SmartTagTerms();
 		}
 
 		#endregion // Construction
