@@ -43,7 +43,7 @@ namespace LandeFen
         /// The timestamp starts at the earliest date, so any stored update time is later.
         /// LoadSmartTagTerms receives it by reference and can move it forward.
         /// </summary>
-        private DateTime _lastUpdate = new DateTime(1, 1, 1);
+        private DateTime _lastUpdate = DateTime.MinValue;
 
 
         #region Public Action Interface Functions
@@ -410,7 +410,7 @@ namespace LandeFen
             bool result = true;
             try
             {
-                if (appName.Contains("Excel") == true)
+                if (appName.Contains("Excel"))
                 {
                     // Connect to MOI
 
@@ -418,13 +418,13 @@ namespace LandeFen
                     // The spreadsheet host is reached through the Range the tag was raised on.
                     SmartTagHelper.MOIOffice.Initialize(range.Application, out errorStatus);
                 }
-                else if (appName.Contains("PowerPoint") == true)
+                else if (appName.Contains("PowerPoint"))
                 {
                     // Connect to MOI
 
                     SmartTagHelper.MOIOffice.Initialize(Marshal.GetActiveObject("PowerPoint.Application"), out errorStatus);
                 }
-                else if (appName.Contains("Word") == true)
+                else if (appName.Contains("Word"))
                 {
                     // The word processor host is likewise reached through the Range's Application.
                     Word.Range range = (Word.Range)target;
