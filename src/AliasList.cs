@@ -81,10 +81,6 @@ namespace LandeFen
 			{
 				Text = SmartTagHelper.GetEVRELOROfficeString("MOZ_ALIAS_DIALOG_PROJECTS_CAPTION", _aliasName);
 			}
-			else
-			{
-				return;
-			}
 		}
 
 		#endregion // Construction
@@ -203,7 +199,7 @@ namespace LandeFen
 					listViewItem.Tag = _smartTagTerms.Item(i);
 				}
 				// False when every term was skipped, which Display treats as a cancel.
-				return (_objectList.Items.Count > 0) ? true : false;
+				return _objectList.Items.Count > 0;
 			}
 			catch
 			{
