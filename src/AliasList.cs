@@ -238,11 +238,11 @@ namespace LandeFen
 			Close();
 		}
 
-		#region Storable Infrastructure Methods
-		/// -----------------------------------------------------------------------------
-		/// --- Storable Infrastructure methods start here ---
-		/// -----------------------------------------------------------------------------
-
+		#region Windows Form Designer generated code
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
