@@ -418,12 +418,12 @@ namespace LandeFen
 		{
 			try
 			{
-				RSDocument RSDocument = new RSDocument();
-				RSDocument.DocumentID		= documentID;
-				RSDocument.DocumentName		= documentName;
-				RSDocument.Project			= project;
+				RSDocument rsDocument = new RSDocument();
+				rsDocument.DocumentID		= documentID;
+				rsDocument.DocumentName		= documentName;
+				rsDocument.Project			= project;
 
-				return RSDocument;
+				return rsDocument;
 			}
 			catch
 			{
