@@ -14,7 +14,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job and the rules it rests on, through Actions as the host calls it, on the Office and
+/// Each verb and the rules it rests on, through Actions as the host calls it, on the Office and
 /// report server stand-ins.
 /// </summary>
 public class ActionsTests
